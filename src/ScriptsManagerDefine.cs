@@ -148,9 +148,8 @@ public sealed class ScriptCondition
     {
         get
         {
-            // Throws if condition was never set, so the null check in Verify can only throw, not
-            // return null.
-            return compiledCondition.ToString();
+            // Null when condition was never set, so Verify can report it.
+            return compiledCondition == null ? null : compiledCondition.ToString();
         }
         set
         {
