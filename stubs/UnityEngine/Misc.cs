@@ -4,7 +4,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Encodings.Web;
 using System.Text.Json;
+using System.Text.Unicode;
 
 namespace UnityEngine {
 
@@ -67,7 +69,8 @@ namespace UnityEngine {
 		public static void SetString (string key, string value) { Values.strings[key] = value; }
 
 		public static void Save () {
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+			var options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.Create(UnicodeRanges.All) };
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, options));
 		}
 	}
 
