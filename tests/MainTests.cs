@@ -146,4 +146,30 @@ public class MainTests {
 			Assert.True(PlayerPrefs.GetInt("PresentDistance") > 0);
 		}
 	}
+
+	[Fact]
+	public void RivalAppearsRunsJumpsAtHolesDiesAtAWallAndALaterOneComes () {
+		// 長い穴(45枚)は走者なら二段ジャンプで越えられるが、穴ごとに跳ぶライバルは越えられない
+		using var game = Start(Ground(1700), Holes(45), Ground(3000));
+		FramesUntil(game, () => Stage.enemyList.Count == 1, 1000);
+		var rival = Stage.enemyList[0].GetComponent<EnemyController>();
+		float z = rival.transform.position.z;
+		game.Run("frames 100");
+		Assert.True(Game.Find<CameraController>().isEnemyAppear);
+		Assert.True(rival.transform.position.z > z + 10f);
+
+		FramesUntil(game, () => Player.transform.position.z > 1700 * Tip - 0.25f, 2000);
+		game.Run("key space", "frames 19", "key space");
+		float top = 0f;
+		FramesUntil(game, () => { top = Math.Max(top, rival.transform.position.y); return rival.IsDead(); }, 200);
+		Assert.True(top > 1.5f);
+		Assert.Matches("脱落|消えました", string.Join("", Game.Find<BroadCastController>().broadcastList));
+		Assert.False(Stage.enemyAppear);
+
+		FramesUntil(game, () => Stage.enemyList.Count == 1, 1500);
+		Assert.NotSame(rival.gameObject, Stage.enemyList[0]);
+		game.Run("frames 1");
+		Assert.Matches("現れました|追ってきます", string.Join("", Game.Find<BroadCastController>().broadcastList));
+		Assert.False(Player.IsDead());
+	}
 }
