@@ -172,4 +172,142 @@ public class MainTests {
 		Assert.Matches("現れました|追ってきます", string.Join("", Game.Find<BroadCastController>().broadcastList));
 		Assert.False(Player.IsDead());
 	}
+
+	// 次に作られる足場を急な壁にして、走者がぶつかるまで走る
+	static void RunIntoAWall (Game game) {
+		Stage.presentType = "normal";
+		Stage.upDown = 1;
+		Stage.suddenWallInterval = 1;
+		FramesUntil(game, Player.IsDead, 300);
+	}
+
+	static string[] Tickers () {
+		return Enumerable.Range(0, 4).Select(i => Game.Text("Ticker" + i)).Where(t => t != "").ToArray();
+	}
+
+	[Fact]
+	public void TickerShowsLinesWithTheSavedNamesOneAtATimeScrollingThenFillerAndTheInterview () {
+		using var game = Start(Ground(3000));
+		PlayerPrefs.SetString("playerName", "山田");
+		PlayerPrefs.SetString("broadName", "佐々木");
+		// この処理で最初の初期化になるように(同じプロセスで先に初期化されていても)
+		ScriptsManager.ForceInit();
+		game.Run("frames 175");
+		Assert.Empty(Tickers());
+		game.Run("frames 10");
+		Assert.Contains("佐々木", Assert.Single(Tickers()));
+		var ticker = GameObject.Find("Ticker1").transform;
+		float x = ticker.position.x;
+		game.Run("frames 1");
+		Assert.Equal(x - 20f, ticker.position.x);
+		game.Run("frames 180");
+		Assert.Contains("山田", Tickers()[1]);
+		game.Run("frames 500");
+		Assert.Equal(3, Tickers().Length);
+
+		// 途中でライバルが出ているので、インタビューはEndType 3のもの
+		RunIntoAWall(game);
+		Assert.Equal(3, PlayerPrefs.GetInt("EndType"));
+		game.Run("frames 200");
+		Assert.Contains("佐藤選手との勝負はいかがでしたか?", Tickers());
+	}
+
+	[Fact]
+	public void ResultBoardShowsRewardDistanceNameRankThenButtonsRetryAndBack () {
+		using var game = Start(Ground(400));
+		game.Run("frames 1");
+		RunIntoAWall(game);
+		int distance = Control.distance;
+		var show = game.Run("frames 10", "show");
+		foreach (var line in new[] { "RewardTitle: 見習いランナー", "RewardSubtitle: まずは一歩から", "ResultDistance: " + distance + "m", "PlayerName: 鈴木殿", "ResultRanking: 1 位" }) {
+			Assert.Contains(line, show);
+		}
+		Assert.False(Game.Active("RetryButton"));
+		// ボタンが出るまでは押しても何もしない
+		game.Run("call ResultController.OnStartButtonClicked", "frames 30");
+		Assert.True(Player.IsDead());
+		game.Run("frames 12");
+		Assert.True(Game.Active("RetryButton") && Game.Active("BackButton") && Game.Active("TweetButton"));
+		game.Run("call ResultController.OnStartButtonClicked", "frames 17");
+		Assert.True(Player.IsDead());
+		game.Run("frames 2");
+		Assert.False(Player.IsDead());
+
+		game.Run("frames 1");
+		RunIntoAWall(game);
+		game.Run("frames 60", "call ResultController.OnTitleButtonClicked", "frames 1");
+		Assert.Equal("Title", EngineHost.SceneName);
+	}
+
+	[Fact]
+	public void RewardBandsTakeTheLargestBoundTheDistanceExceeds () {
+		using var game = new Game("Main");
+		foreach (var (distance, title) in new[] { (99, "見習いランナー"), (500, "見習いランナー"), (501, "駆け出しランナー"), (5000, "名人ランナー"), (10000, "伝説のランナー"), (10001, "神速のランナー") }) {
+			EngineHost.LoadScene("Main");
+			PlayerPrefs.SetInt("PresentDistance", distance);
+			game.Run("frames 1", "call ResultController.ShowAd");
+			Assert.Equal(title, Game.Text("RewardTitle"));
+		}
+	}
+
+	[Fact]
+	public void PauseFreezesTheRunAndShowsResumeWhichContinuesOrGoesHome () {
+		using var game = Start(Ground(1000));
+		game.Run("frames 30", "pause", "resume");
+		Assert.True(Game.Active("ResumePanel"));
+		float z = Player.transform.position.z;
+		int distance = Control.distance;
+		game.Run("frames 30");
+		Assert.Equal(z, Player.transform.position.z);
+		Assert.Equal(distance, Control.distance);
+		game.Run("call GameConroller.OnResume", "frames 10");
+		Assert.False(Game.Active("ResumePanel"));
+		Assert.True(Player.transform.position.z > z);
+
+		game.Run("pause", "resume", "call GameConroller.OnHome", "frames 1");
+		Assert.Equal("Title", EngineHost.SceneName);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void SaveFileStartsAtZeroAndKeepsTheLargerDistance () {
+		using var game = Start();
+		Assert.Contains("SavedBest: 0m", game.Run("frames 1", "show"));
+		Assert.Equal("<savedata><distance>0</distance></savedata>", game.SaveFile("saveData.xml"));
+		game.Run("frames 100", "call SaveController.SaveData");
+		int distance = Stage.distance;
+		Assert.True(distance > 0);
+		Assert.Contains("<distance>" + distance + "</distance>", game.SaveFile("saveData.xml"));
+		Stage.distance = distance - 1;
+		game.Run("call SaveController.SaveData");
+		Assert.Contains("<distance>" + distance + "</distance>", game.SaveFile("saveData.xml"));
+
+		EngineHost.LoadScene("Main");
+		Assert.Contains("SavedBest: " + distance + "m", game.Run("frames 1", "show"));
+	}
+
+	[Fact]
+	public void MainCameraFollowsWithSwappingSunsAndTheTitleCameraFollowsItsTarget () {
+		using (var game = Start(Ground(1000))) {
+			game.Run("frames 1");
+			Assert.True(Game.Active("Sun1") && !Game.Active("Sun2"));
+			game.Run("frames 30");
+			Assert.True(!Game.Active("Sun1") && Game.Active("Sun2"));
+			game.Run("frames 30");
+			Assert.True(Game.Active("Sun1") && !Game.Active("Sun2"));
+			game.Run("frames 120");
+			var camera = Game.Find<CameraController>().transform.position;
+			Assert.InRange(Player.transform.position.z - camera.z, 5f, 7f);
+			Assert.Equal(3f, camera.y);
+		}
+		using (var game = new Game("Title")) {
+			game.Run("frames 1");
+			GameObject.Find("TitleRunner").transform.position = new Vector3(2, 0, 4);
+			game.Run("frames 120");
+			var camera = Game.Find<TitleCameraController>().transform.position;
+			Assert.Equal(2f, camera.x, 1);
+			Assert.Equal(-1f, camera.z, 1);
+			Assert.Equal(3f, camera.y);
+		}
+	}
 }
