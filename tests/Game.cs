@@ -33,6 +33,23 @@ sealed class Game : IDisposable {
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
+	// タイトルから始めてMainへ(ランキングに登録済み)。コースは最初のフレームの前に敷く
+	public static Game Main (params int[][] map) {
+		var game = new Game("Title");
+		game.Run("frames 1", "call TitleController.OnStartButtonClicked");
+		game.FramesUntil(() => EngineHost.SceneName == "Main", 20);
+		foreach (var part in map) Find<StageGenerator>().mapList.AddRange(part);
+		return game;
+	}
+
+	public int FramesUntil (Func<bool> done, int max) {
+		for (int i = 1; i <= max; i++) {
+			Run("frames 1");
+			if (done()) return i;
+		}
+		throw new Exception("not reached in " + max + " frames");
+	}
+
 	public static string Text (string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 	public static bool Active (string name) { return GameObject.Find(name) != null; }
 
