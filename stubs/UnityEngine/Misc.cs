@@ -153,7 +153,6 @@ namespace UnityEngine {
 
 		public void SetTrigger (string name) { triggers.Add(name); }
 		public void SetBool (string name, bool value) { bools[name] = value; }
-		public bool GetBool (string name) { return bools.TryGetValue(name, out var v) && v; }
 		public void Play (string stateName) { state = stateName; }
 	}
 }

@@ -25,7 +25,5 @@ namespace UnityEngine.UI {
 		public string text = "";
 	}
 
-	public class Toggle : MonoBehaviour {
-		public bool isOn;
-	}
+	public class Toggle : MonoBehaviour { }
 }
