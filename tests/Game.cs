@@ -34,7 +34,7 @@ sealed class Game : IDisposable {
 	}
 
 	// タイトルから始めてMainへ(ランキングに登録済み)。コースは最初のフレームの前に敷く
-	public static Game Main (params int[][] map) {
+	public static Game InMain (params int[][] map) {
 		var game = new Game("Title");
 		game.Run("frames 1", "call TitleController.OnStartButtonClicked");
 		game.FramesUntil(() => EngineHost.SceneName == "Main", 20);

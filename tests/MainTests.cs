@@ -17,7 +17,7 @@ public class MainTests {
 	[Fact]
 	public void CourseIsLaidAheadOldTipsGoAndTheRivalSpawnsOverGround () {
 		// 1枚の穴は走者の幅より狭いので走者は落ちないが、ライバルの出現位置の下にはなりうる
-		using var game = Game.Main(Enumerable.Range(0, 3000).Select(i => i % 2).ToArray());
+		using var game = Game.InMain(Enumerable.Range(0, 3000).Select(i => i % 2).ToArray());
 		game.Run("frames 1");
 		var tips = Stage.generatedStageList;
 		Assert.Equal(61, tips.Count);
@@ -39,7 +39,7 @@ public class MainTests {
 
 	[Fact]
 	public void RunnerRunsJumpsDoubleJumpsAndChainsJumpsInTheWindow () {
-		using var game = Game.Main(Ground(3000));
+		using var game = Game.InMain(Ground(3000));
 		// 実況のイベントは5行目からなので、30秒走ってから
 		game.Run("frames 1850");
 		Assert.True(Player.transform.position.z > 200f);
@@ -56,7 +56,7 @@ public class MainTests {
 
 	[Fact]
 	public void DraggingSlowsOrSpeedsTheRunnerAndShiftsTheCamera () {
-		using var game = Game.Main(Ground(3000));
+		using var game = Game.InMain(Ground(3000));
 		game.Run("frames 10", "mouse 500", "call PlayerController.OnMouseDown", "mouse 290", "call PlayerController.OnMouseDrag", "frames 1");
 		Assert.Equal(0.013f * 0.8f, Control.timePlayer, 5);
 		Assert.Equal(-1, Game.Find<CameraController>().cameraDirection);
@@ -72,7 +72,7 @@ public class MainTests {
 
 	[Fact]
 	public void DistanceCountsAndSpeedStepsUpEvery500mWithTheRivalChasing () {
-		using var game = Game.Main(Ground(12000));
+		using var game = Game.InMain(Ground(12000));
 		Assert.Matches("Distance: (29|30)m", game.Run("frames 60", "show"));
 		game.FramesUntil(() => Control.distance >= 500, 1100);
 		game.Run("frames 1");
@@ -85,7 +85,7 @@ public class MainTests {
 
 	[Fact]
 	public void AWallEndsTheRunAndSavesTheRecordAndBothRanks () {
-		using var game = Game.Main(Ground(400));
+		using var game = Game.InMain(Ground(400));
 		PlayerPrefs.SetInt("Distance", 1);
 		PlayerPrefs.SetInt("TotalDistance", 100);
 		// 急な壁: 100枚目
@@ -114,13 +114,13 @@ public class MainTests {
 
 	[Fact]
 	public void TheStageEndOrTheRivalEndsTheRunWithItsOwnEndType () {
-		using (var game = Game.Main(Ground(30), Holes(400))) {
+		using (var game = Game.InMain(Ground(30), Holes(400))) {
 			PlayerPrefs.SetInt("Distance", 99999);
 			game.FramesUntil(Player.IsDead, 300);
 			Assert.Equal(new[] { 2, 99999, 0 }, new[] { "EndType", "Distance", "IsHighScore" }.Select(PlayerPrefs.GetInt));
 			Assert.True(Player.transform.position.y < -8f);
 		}
-		using (var game = Game.Main(Ground(400))) {
+		using (var game = Game.InMain(Ground(400))) {
 			game.Run("frames 1");
 			var rival = (GameObject)UnityEngine.Object.Instantiate(Stage.enemyTips[0], new Vector3(0, 1, 3), Quaternion.identity);
 			rival.GetComponent<EnemyController>().speedZ = 0;
@@ -133,7 +133,7 @@ public class MainTests {
 	[Fact]
 	public void RivalAppearsRunsJumpsAtHolesDiesAtAWallAndALaterOneComes () {
 		// 長い穴(45枚)は走者なら二段ジャンプで越えられるが、穴ごとに跳ぶライバルは越えられない
-		using var game = Game.Main(Ground(1700), Holes(45), Ground(3000));
+		using var game = Game.InMain(Ground(1700), Holes(45), Ground(3000));
 		game.FramesUntil(() => Stage.enemyList.Count == 1, 1000);
 		var rival = Stage.enemyList[0].GetComponent<EnemyController>();
 		float z = rival.transform.position.z;
@@ -170,7 +170,7 @@ public class MainTests {
 
 	[Fact]
 	public void TickerShowsLinesWithTheSavedNamesOneAtATimeScrollingThenFillerAndTheInterview () {
-		using var game = Game.Main(Ground(3000));
+		using var game = Game.InMain(Ground(3000));
 		PlayerPrefs.SetString("playerName", "山田");
 		PlayerPrefs.SetString("broadName", "佐々木");
 		// この処理で最初の初期化になるように(同じプロセスで先に初期化されていても)
@@ -197,7 +197,7 @@ public class MainTests {
 
 	[Fact]
 	public void ResultBoardShowsRewardDistanceNameRankThenButtonsRetryAndBack () {
-		using var game = Game.Main(Ground(400));
+		using var game = Game.InMain(Ground(400));
 		game.Run("frames 1");
 		RunIntoAWall(game);
 		int distance = Control.distance;
@@ -235,7 +235,7 @@ public class MainTests {
 
 	[Fact]
 	public void PauseFreezesTheRunAndShowsResumeWhichContinuesOrGoesHome () {
-		using var game = Game.Main(Ground(1000));
+		using var game = Game.InMain(Ground(1000));
 		game.Run("frames 30", "pause", "resume");
 		Assert.True(Game.Active("ResumePanel"));
 		float z = Player.transform.position.z;
@@ -254,7 +254,7 @@ public class MainTests {
 
 	[Fact]
 	public void SaveFileStartsAtZeroAndKeepsTheLargerDistance () {
-		using var game = Game.Main();
+		using var game = Game.InMain();
 		Assert.Contains("SavedBest: 0m", game.Run("frames 1", "show"));
 		Assert.Equal("<savedata><distance>0</distance></savedata>", game.SaveFile("saveData.xml"));
 		game.Run("frames 100", "call SaveController.SaveData");
@@ -271,7 +271,7 @@ public class MainTests {
 
 	[Fact]
 	public void MainCameraFollowsWithSwappingSunsAndTheTitleCameraFollowsItsTarget () {
-		using (var game = Game.Main(Ground(1000))) {
+		using (var game = Game.InMain(Ground(1000))) {
 			game.Run("frames 1");
 			Assert.True(Game.Active("Sun1") && !Game.Active("Sun2"));
 			game.Run("frames 30");

@@ -4,7 +4,7 @@ using Xunit;
 
 // 仕事の土台になる規則: 速さの段階と上限、連続ジャンプの時間窓、ドラッグの閾値、コースの高さ、順位、名前の長さ
 public class RuleTests {
-	static Game Start (int ground) { return Game.Main(Enumerable.Repeat(1, ground).ToArray()); }
+	static Game Start (int ground) { return Game.InMain(Enumerable.Repeat(1, ground).ToArray()); }
 
 	static PlayerController Player { get { return Game.Find<PlayerController>(); } }
 	static GameConroller Control { get { return Game.Find<GameConroller>(); } }
