@@ -141,6 +141,7 @@ public class SettingController : MonoBehaviour {
 		PlayerPrefs.SetInt("isSoundOff", PlayerPrefs.GetInt("isSoundOff"));
 		PlayerPrefs.SetInt("isSoundOffSE", PlayerPrefs.GetInt("isSoundOffSE"));
 		PlayerPrefs.Save();
+		ScriptsManager.ForceInit();
 
 		settingPanel.SetActive(false);
 		ADGUnitySDK.showADG();

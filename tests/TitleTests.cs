@@ -81,6 +81,8 @@ public class TitleTests {
 	public void SettingsShowEditAndSaveTheNames () {
 		using var game = new Game();
 		PlayerPrefs.SetString("enemyName", "高橋");
+		// 最初の走りの後のように、実況の変数は前の名前で読まれている
+		ScriptsManager.ForceInit();
 		EngineHost.LoadScene("Title");
 		game.Run("frames 1", "call TitleController.ClickSettingOn", "frames 1");
 		var settings = Game.Find<SettingController>();
@@ -97,6 +99,13 @@ public class TitleTests {
 		Assert.Equal(new[] { "山田", "高橋", "佐々木" }, new[] { PlayerPrefs.GetString("playerName"), PlayerPrefs.GetString("enemyName"), PlayerPrefs.GetString("broadName") });
 		Assert.Equal("山田", RankingService.NameOf());
 		Assert.Contains("山田", game.SaveFile("PlayerPrefs.json"));
+
+		// 次の走りの実況は新しい名前で
+		EngineHost.LoadScene("Main");
+		game.Run("frames 1");
+		var lines = Game.Find<BroadCastController>().broadcastList;
+		Assert.Contains("佐々木", lines[0]);
+		Assert.Contains("山田", lines[1]);
 	}
 
 	[Fact]
