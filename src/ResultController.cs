@@ -130,10 +130,10 @@ public class ResultController : MonoBehaviour
 				// For 0.7 seconds, buttons stay hidden and start/title clicks are ignored.
 				startBtnTime = 0.7f;//リザルトを表示した時間分スタートまで待つ
 				isShowStartBtn = false;
-				//リザルトを表示する準備
-				isResultShow = true;
-				isShowOneTime = true;
 			}
+			//リザルトを表示する準備
+			isResultShow = true;
+			isShowOneTime = true;
 			
 			//スクリーンショットを保存
 			Application.CaptureScreenshot("screenShot.png");

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -220,6 +221,18 @@ public class MainTests {
 		RunIntoAWall(game);
 		game.Run("frames 60", "call ResultController.OnTitleButtonClicked", "frames 1");
 		Assert.Equal("Title", EngineHost.SceneName);
+
+		// 起動して最初の結果は一度だけ出て、ボタンはすぐ効く
+		PlayerPrefs.SetInt("FirstPlay", 1);
+		game.Run("frames 1", "call TitleController.OnStartButtonClicked");
+		game.FramesUntil(() => EngineHost.SceneName == "Main", 20);
+		Stage.mapList.AddRange(Ground(400));
+		game.Run("frames 1");
+		int log = game.Log.Length;
+		RunIntoAWall(game);
+		game.Run("frames 10", "call ResultController.OnStartButtonClicked", "frames 20");
+		Assert.Single(Regex.Matches(game.Log.Substring(log), "ADG: show interstitial"));
+		Assert.False(Player.IsDead());
 	}
 
 	[Fact]
