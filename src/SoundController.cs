@@ -89,6 +89,7 @@ public class SoundController : MonoBehaviour {
 
 	private void StopBgm() {
 		bgmSound.Stop();
+		bgmSound2.Stop();
 	}
 
 	//Optionから設定最は設定
@@ -101,8 +102,7 @@ public class SoundController : MonoBehaviour {
 		} else {
 			PlayerPrefs.SetInt("isSoundOff", 0);
 			isSoundOff = 0;
-			// Turning sound back on always restarts the first track, even if bgm2 was playing, and
-			// bgmSound2 is never stopped.
+			// Turning sound back on always restarts the first track, even if bgm2 was playing.
 			PlayBgm("bgm");
 		}
 		PlayerPrefs.Save();

@@ -36,9 +36,9 @@ public class SplashController : MonoBehaviour {
 			FadeOutImg();
 			return;
 		}
-		// Fade-out starts once the clip has played more than 1.5 seconds; a clip shorter than that
-		// never reaches it, so the splash stays on screen.
-		if(this.splashSound.time > 1.5f) {
+		// Fade-out starts once the clip has played more than 1.5 seconds, or has ended (a shorter
+		// clip, or none).
+		if(this.splashSound.time > 1.5f || (sePlay && !this.splashSound.isPlaying)) {
 			fadeOuting = true;
 			return;
 		} 
@@ -46,7 +46,7 @@ public class SplashController : MonoBehaviour {
 		// Fade-in is tied to frames: about 50 frames from 0 to full at 0.02 each, which is near
 		// 0.8 seconds at 60 fps.
 		this.imgAlpha += 0.02f;
-		if(this.imgAlpha > 1 && !sePlay) {
+		if(this.imgAlpha > 1) {
 
 			//t音だけなる
 			this.imgAlpha = 1;

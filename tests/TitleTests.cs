@@ -17,13 +17,19 @@ public class TitleTests {
 		Assert.InRange(logo.color.a, 0.1f, 0.9f);
 		game.Run("frames 60");
 		Assert.True(logo.GetComponent<AudioSource>().isPlaying);
-		game.Run("frames 100");
+		game.Run("frames 80");
 		Assert.Equal("Splash", EngineHost.SceneName);
-		game.Run("frames 100");
+		game.Run("frames 20");
 		Assert.Equal("Title", EngineHost.SceneName);
 		foreach (var init in new[] { "ADG: init interstitial", "ADG: init banner", "ADG2: init banner", "ADG3: init banner" }) {
 			Assert.Contains(init, game.Log);
 		}
+
+		// 1.5秒より短い音でも、終われば次へ
+		EngineHost.LoadScene("Splash");
+		Game.Find<SplashController>().splashClip = new AudioClip(1f);
+		game.Run("frames 200");
+		Assert.Equal("Title", EngineHost.SceneName);
 	}
 
 	[Fact]
@@ -132,6 +138,13 @@ public class TitleTests {
 		Assert.Equal(1f, settings.soundSld.value);
 		Assert.True(Source(Game.Find<SoundController>().bgmClip).isPlaying);
 		Assert.Same(Game.Find<SoundButtonController>().onImage.sprite, Game.Find<SoundButtonController>().GetComponent<Image>().sprite);
+
+		// 走りの曲も止まる
+		EngineHost.LoadScene("Main");
+		game.Run("frames 1");
+		Assert.True(Source(Game.Find<SoundController>().bgmClip2).isPlaying);
+		game.Run("call SoundController.SetSoundOff");
+		Assert.False(Source(Game.Find<SoundController>().bgmClip2).isPlaying);
 	}
 
 	[Fact]

@@ -127,7 +127,7 @@ namespace UnityEngine {
 
 		public void Play () {
 			time = 0f;
-			isPlaying = true;
+			isPlaying = clip != null;
 		}
 
 		public void Stop () {
