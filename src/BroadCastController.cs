@@ -217,7 +217,7 @@ public class BroadCastController : MonoBehaviour {
 		}else if(nextBroadTxt == 1){
 			isbroadEnd1 = false;
 		}else{
-			isbroadEnd1 = false;
+			isbroadEnd2 = false;
 		}
 		//先頭の文字列を削除
 		broadcastList.RemoveAt (0);

@@ -257,7 +257,7 @@ public class EnemyController : MonoBehaviour {
 		}
 
 		//画面外行ったとき
-		if (col.gameObject.tag == "StageEnd"){
+		if (col.gameObject.tag == "StageEnd" && !isDead){
 			soundCtl.PlaySe("dead");
 			if(!isDead){
 				sgGene.isEnemyDead (); //along move

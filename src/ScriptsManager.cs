@@ -36,9 +36,7 @@ public static class ScriptsManager
             events.Clear();
             inited = false;
         }
-        // Init is called with true here, so the strictly argument given to ForceInit has no effect
-        // on validation.
-        Init(true);
+        Init(strictly);
     }
 
     // 初期化
@@ -113,6 +111,9 @@ public static class ScriptsManager
     // 実際の検証のタイミングはstrictlyパラメータに渡す
     static void InternalInit(bool strictly)
     {
+        // 失敗した前回の読み込みの残りを消す
+        variables.Clear();
+        events.Clear();
         // Names must be set before Load and Verify, because strict verification rejects
         // placeholders that are not yet in variables.
         if(PlayerPrefs.GetString("playerName") != string.Empty) {

@@ -36,9 +36,12 @@ static class TextTypeMeta
         }
         else
         {
-            // An unknown string gives IndexOf -1, which casts to an undefined TextType; BuildText
-            // then matches no case and adds nothing.
-            return (TextType)Array.IndexOf(strings, s);
+            int i = Array.IndexOf(strings, s);
+            if (i < 0)
+            {
+                throw new Exception("スクリプト定義ファイルのtext_type'" + s + "'は未対応");
+            }
+            return (TextType)i;
         }
     }
 }

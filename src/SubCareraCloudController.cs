@@ -19,8 +19,7 @@ public class SubCareraCloudController : MonoBehaviour {
 
 	void Update(){
 		sunRotationCnt = sunRotationCnt + 0.2f;
-		// An exact float compare; after adding 0.2 many times the sum may never equal 360 exactly.
-		if (sunRotationCnt == 360f) {
+		if (sunRotationCnt >= 360f) {
 			sunRotationCnt = 0f;
 		}
 	}
