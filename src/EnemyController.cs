@@ -271,7 +271,6 @@ public class EnemyController : MonoBehaviour {
 	}
 
 	private int getRand () {
-		int ran = Random.Range (0, int.MaxValue);
-		return ran;
+		return Random.Range (0, int.MaxValue);
 	}
 }

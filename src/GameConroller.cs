@@ -108,7 +108,7 @@ public class GameConroller : MonoBehaviour{
 
     // Uses the distance from the previous frame. One step per 500 m, e.g. distance 1250 gives
     // timeUp 2.
-    int timeUp = (int)Mathf.Floor(distance/500);
+    int timeUp = distance/500;
     
     // Grows by 30 per second whatever the frame rate, so a 500 m step takes about 16.7 s.
     distanceTemp += Time.deltaTime * 30f;

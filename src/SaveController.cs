@@ -87,8 +87,7 @@ public class SaveController : MonoBehaviour
 				case "distance":
 					//保存済みのプレイヤーの記録をintにする
 					leadDistance = (int)LoadData();
-					//intに変換
-					retDistance = int.Parse(sgGene.distance.ToString());
+					retDistance = sgGene.distance;
 					//デバッグ用
 					print(leadDistance);
 					print(retDistance);

@@ -266,8 +266,7 @@ public static class ScriptsManager
         }
         else
         {
-            var val = variables[name];
-            return val;
+            return variables[name];
         }
     }
 

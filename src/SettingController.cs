@@ -64,14 +64,12 @@ public class SettingController : MonoBehaviour {
 			soundCtl = soundOb.GetComponent<SoundController>();
 
 			// A missing key reads as 0, so sound counts as on until it is turned off.
-			int x = PlayerPrefs.GetInt("isSoundOff");
-			if(x == 1) {
+			if(PlayerPrefs.GetInt("isSoundOff") == 1) {
 				soundSld.value = 0;
 			} else {
 				soundSld.value = 1;
 			}
-			int y = PlayerPrefs.GetInt("isSoundOffSE");
-			if(y == 1) {
+			if(PlayerPrefs.GetInt("isSoundOffSE") == 1) {
 				soundSldSE.value = 0;
 			} else {
 				soundSldSE.value = 1;

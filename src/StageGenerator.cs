@@ -661,7 +661,7 @@ public class StageGenerator : MonoBehaviour {
 			if (presentType == "normal" && upDown == 1 && suddenWallInterval <= 0) {
 				randPlace = (float)((getRand () % 3 + 2) * 0.1);
 				suddenWallIntervalReset ();
-				yData += (float)randPlace;
+				yData += randPlace;
 
 				GameObject wallStage = (GameObject)Instantiate (
 					stageTipsHole [r],
@@ -688,9 +688,9 @@ public class StageGenerator : MonoBehaviour {
 				landYData = yData;
 			} else {
 				if (upDown == 1) {
-					yData += (float)randPlace;
+					yData += randPlace;
 				} else if (upDown == -1) {
-					yData -= (float)randPlace;
+					yData -= randPlace;
 					if (presentType == "downhill2") {
 						yData -= (getRand () % 5) * 0.01f;
 					}
