@@ -144,7 +144,7 @@ public class PlayerController : MonoBehaviour
 		dragClickEnd = 0.0f;
 		dragDirection = string.Empty;
 
-		BtnJump.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+		BtnJump.color = new Color(1, 1, 1, 1);
 
 		//CameraControllerスクリプトの取得
 		cameraOb = GameObject.FindGameObjectWithTag("MainCamera");
@@ -191,8 +191,8 @@ public class PlayerController : MonoBehaviour
 		sliderPositionRight = sliderBRight.transform.position.x;//右
 
 		//座標位置のゲージたちは見えない
-		sliderBLeft.GetComponent<Image>().color = new Color(1, 1, 1, 0);
-		sliderBRight.GetComponent<Image>().color = new Color(1, 1, 1, 0);
+		sliderBLeft.color = new Color(1, 1, 1, 0);
+		sliderBRight.color = new Color(1, 1, 1, 0);
 
 		googleAnalytics.LogScreen("Game Screen");
 	}
@@ -487,7 +487,7 @@ public class PlayerController : MonoBehaviour
 
 	private void DisappearBtn()
 	{
-		BtnJump.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
+		BtnJump.color = new Color(1f, 1f, 1f, 0f);
 		gageBtnSet.SetActive(false);
 	}
 

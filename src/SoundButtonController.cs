@@ -2,18 +2,18 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class SoundButtonController : MonoBehaviour {
-	private UnityEngine.UI.Image buttonImage_;
-	int isImageOn;
+	private Image buttonImage_;
+	int isSoundOff;
 
 	public Image onImage;
 	public Image offImage;
 
 	// Use this for initialization
 	void Start () {
-		buttonImage_ = GetComponent<UnityEngine.UI.Image>();
+		buttonImage_ = GetComponent<Image>();
 
-		isImageOn = PlayerPrefs.GetInt("isSoundOff");
-		if(isImageOn == 1) {
+		isSoundOff = PlayerPrefs.GetInt("isSoundOff");
+		if(isSoundOff == 1) {
 			buttonImage_.sprite = offImage.sprite;
 		} else {
 			buttonImage_.sprite = onImage.sprite;
@@ -27,7 +27,7 @@ public class SoundButtonController : MonoBehaviour {
 	}
 
 	public void OnClickBtn() {
-		buttonImage_ = GetComponent<UnityEngine.UI.Image>();
+		buttonImage_ = GetComponent<Image>();
 
 		// Only reads the saved flag. The toggle must run before this handler, or the old image is
 		// shown.

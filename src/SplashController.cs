@@ -7,7 +7,7 @@ public class SplashController : MonoBehaviour {
 	public AudioClip splashClip;
 	private AudioSource splashSound;
 
-	private UnityEngine.UI.Image splashImage;
+	private Image splashImage;
 	private float imgAlpha;
 	private bool sePlay;
 	private bool fadeOuting;
@@ -16,7 +16,7 @@ public class SplashController : MonoBehaviour {
 	void Start () {
 		this.sePlay = false;
 		this.fadeOuting = false;
-		splashImage = GetComponent<UnityEngine.UI.Image>();
+		splashImage = GetComponent<Image>();
 		splashImage.color = new Vector4(1, 1, 1, 0);
 
 		splashSound = this.gameObject.AddComponent<AudioSource>();
