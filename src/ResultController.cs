@@ -104,7 +104,7 @@ public class ResultController : MonoBehaviour
 
 			//ゲームの距離取得
 			int gScore = PlayerPrefs.GetInt("PresentDistance");
-			SetRewordTxt(gScore);
+			SetRewardTxt(gScore);
 			// A zero distance leaves the distance text unchanged.
 			if (gScore > 0)
 			{
@@ -188,7 +188,7 @@ public class ResultController : MonoBehaviour
 	}
 
 	//ゲームオーバー距離から報酬テキストを表示する
-	private void SetRewordTxt(int gScore)
+	private void SetRewardTxt(int gScore)
 	{
 		// Picks the largest bound the distance strictly exceeds. Example: 4500 and 5000 both give
 		// 4000, and anything up to 500 gives 100.

@@ -621,7 +621,7 @@ public class StageGenerator : MonoBehaviour {
 		tipNum++;
 		int r = Random.Range (0, stageTips.Length);
 		float randPlace = 0.10f;	
-		int enemyOrNot = 0;
+		int stepRand = 0;
 
 
 		// A hole tip is placed 0.20 below the ground tip height and leaves yData unchanged.
@@ -643,10 +643,10 @@ public class StageGenerator : MonoBehaviour {
 
 		// The first 21 tips keep the base 0.10 step value and do not change height.
 		if (tipIndex > 20) {
-			enemyOrNot = getRand () % 20;
-			if (enemyOrNot < 10) {
+			stepRand = getRand () % 20;
+			if (stepRand < 10) {
 				randPlace = (float)((getRand () % 4 + 1) * 0.01);
-			} else if (enemyOrNot < 20) {
+			} else if (stepRand < 20) {
 				randPlace = (float)((getRand () % 6 + 2) * 0.01);
 
 			}
